@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AINameRandom : MonoBehaviour
+{
+    public Text AINameText;
+    
+    private void Awake()
+    {
+    }
+
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class EndOfExplosion : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Lives 0.02 seconds, one physics step at Unity's default fixed timestep.
+        Invoke("d", 0.02f);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    void FixedUpdate() {
+        
+        
+    }
+
+    void d() {
+        Destroy(gameObject);
+    }
+}
