@@ -18,10 +18,10 @@ public class DetectEnemyAI : MonoBehaviour
         // while nothing is in range, so the first shot on entry is immediate.
         if (timeBtwShots <= 0 && shoot) {
             GameObject temp = Instantiate(projectile, transform.position, Quaternion.identity);
-            temp.transform.GetComponent<MonsterProjectile>().shootingEnemyAI = true;
+            temp.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
             // The projectile gets a snapshot of the target position from the last trigger
             // callback.
-            temp.transform.GetComponent<MonsterProjectile>().enemyAIPos = aiP;
+            temp.transform.GetComponent<AIProjectile>().enemyAIPos = aiP;
             timeBtwShots = 2;
         }
         else {

@@ -77,8 +77,8 @@ public class PATROLAISYSTEM : MonoBehaviour
                     if (timeBtwShots <= 0)
                     {
                         GameObject proj = Instantiate(projectile, transform.position, Quaternion.identity);
-                        proj.transform.GetComponent<MonsterProjectile>().shootingEnemyAI = true;
-                        proj.transform.GetComponent<MonsterProjectile>().enemyAIPos = chasingObj.transform.position;
+                        proj.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
+                        proj.transform.GetComponent<AIProjectile>().enemyAIPos = chasingObj.transform.position;
                         timeBtwShots = 1.5f;
                     } else
                     {
