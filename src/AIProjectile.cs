@@ -264,7 +264,7 @@ public class AIProjectile : MonoBehaviour
             circle.radius = 0.77f;
             circle.offset = new Vector2(-0.01f, -0.33f);
         }
-        else if (gameObject.GetComponent<SpriteRenderer>().sprite == sprites[11])//snake-size
+        else if (gameObject.GetComponent<SpriteRenderer>().sprite == sprites[14])//snake-size
         {
             CircleCollider2D circle = GetComponent<CircleCollider2D>();
             circle.radius = 1.14f;

@@ -17,9 +17,18 @@ public class ShowFPS : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        ++frames;
+        float timeNow = Time.realtimeSinceStartup;
+        if (timeNow > lastInterval + updateInterval)
+        {
+            fps = frames / (timeNow - lastInterval);
+            frames = 0;
+            lastInterval = timeNow;
+        }
     }
 
     private void OnGUI()
     {
+        GUI.Label(new Rect(10, 10, 200, 40), "FPS: " + fps.ToString("f2"));
     }
 }

@@ -206,7 +206,7 @@ public class bulletControler : MonoBehaviour
             circleCollider2D.radius = 0.77f;
             circleCollider2D.offset = new Vector2(-0.01f, -0.33f);
         }
-        else if (gameObject.GetComponent<SpriteRenderer>().sprite == sprites[11])
+        else if (gameObject.GetComponent<SpriteRenderer>().sprite == sprites[14])
         {
             // 永恒
             CircleCollider2D circleCollider2D = GetComponent<CircleCollider2D>();

@@ -311,7 +311,18 @@ namespace UnityEngine
                 if (root.InScene && root.transform.parent == null)
                     foreach (GameObject g in Tree(root)) yield return g;
         }
-        internal static IEnumerable<GameObject> ActiveObjects() => SceneObjects().Where(g => g.activeInHierarchy);
+        internal static List<GameObject> ActiveObjects()
+        {
+            var found = new List<GameObject>();
+            foreach (GameObject root in objects.ToList())
+                if (root.active && root.transform.parent == null && !root.asset) AddActive(root, found);
+            return found;
+        }
+        static void AddActive(GameObject g, List<GameObject> found)
+        {
+            found.Add(g);
+            foreach (Transform c in g.transform.children) if (c.gameObject.active) AddActive(c.gameObject, found);
+        }
         static IEnumerable<GameObject> Tree(GameObject g)
         {
             yield return g;

@@ -88,7 +88,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            List<GameObject> active = Engine.ActiveObjects().ToList();
+            List<GameObject> active = Engine.ActiveObjects();
             foreach (GameObject go in active)
             {
                 Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
@@ -99,16 +99,18 @@ namespace UnityEngine
                 go.transform.position = p;
             }
 
-            var colliders = active.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
-            var bodies = colliders.Where(c => c.GetComponentInParent<Rigidbody2D>() != null).ToList();
+            var shapes = new List<Shape>();
+            foreach (GameObject g in active)
+                foreach (Component c in g.components)
+                    if (c is Collider2D col && col.enabled) shapes.Add(Shape.Of(col));
+            var bodies = shapes.Where(c => c.body).ToList();
             var now = new Dictionary<(int, int, bool), (Collider2D a, Collider2D b)>();
-            foreach (Collider2D a in bodies)
-                foreach (Collider2D b in colliders)
+            foreach (Shape a in bodies)
+                foreach (Shape b in shapes)
                 {
-                    if (a.gameObject == b.gameObject || (bodies.Contains(b) && a.GetInstanceID() > b.GetInstanceID())) continue;
-                    if (!Overlap(a, b)) continue;
-                    var (x, y) = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
-                    now[(x.GetInstanceID(), y.GetInstanceID(), a.isTrigger || b.isTrigger)] = (x, y);
+                    if (ReferenceEquals(a.c.owner, b.c.owner) || (b.body && a.id > b.id) || !a.Overlaps(b)) continue;
+                    var (x, y) = a.id < b.id ? (a.c, b.c) : (b.c, a.c);
+                    now[(x.GetInstanceID(), y.GetInstanceID(), a.c.isTrigger || b.c.isTrigger)] = (x, y);
                 }
 
             foreach (var pair in now)
@@ -133,20 +135,32 @@ namespace UnityEngine
                 if (mb.awoken && !mb.destroyed) Engine.Send(mb, (trigger ? "OnTrigger" : "OnCollision") + phase + "2D", arg);
         }
 
-        static bool Overlap(Collider2D a, Collider2D b)
+        /// <summary>A collider's world shape for one step: a circle (radius) or an axis-aligned box (half size).</summary>
+        class Shape
         {
-            if (a is CircleCollider2D ca && b is CircleCollider2D cb)
-                return Vector2.Distance(ca.Center, cb.Center) < ca.WorldRadius + cb.WorldRadius;
-            if (a is BoxCollider2D ba && b is BoxCollider2D bb)
+            public Collider2D c;
+            public int id;
+            public bool body, circle;
+            public Vector2 center, half;
+            public float radius;
+
+            public static Shape Of(Collider2D c) => new Shape
             {
-                Vector2 d = ba.Center - bb.Center, ha = ba.HalfSize, hb = bb.HalfSize;
-                return Math.Abs(d.x) < ha.x + hb.x && Math.Abs(d.y) < ha.y + hb.y;
+                c = c, id = c.GetInstanceID(), body = c.transform.parent == null ? c.owner.GetComponent<Rigidbody2D>() != null : c.GetComponentInParent<Rigidbody2D>() != null, center = c.Center,
+                circle = c is CircleCollider2D, radius = (c as CircleCollider2D)?.WorldRadius ?? 0,
+                half = (c as BoxCollider2D)?.HalfSize ?? Vector2.zero
+            };
+
+            public bool Overlaps(Shape o)
+            {
+                if (circle && o.circle) return Vector2.Distance(center, o.center) < radius + o.radius;
+                if (!circle && !o.circle)
+                    return Math.Abs(center.x - o.center.x) < half.x + o.half.x && Math.Abs(center.y - o.center.y) < half.y + o.half.y;
+                Shape ci = circle ? this : o, box = circle ? o : this;
+                Vector2 nearest = new Vector2(Mathf.Clamp(ci.center.x, box.center.x - box.half.x, box.center.x + box.half.x),
+                    Mathf.Clamp(ci.center.y, box.center.y - box.half.y, box.center.y + box.half.y));
+                return Vector2.Distance(nearest, ci.center) < ci.radius;
             }
-            CircleCollider2D c = a as CircleCollider2D ?? (CircleCollider2D)b;
-            BoxCollider2D box = a as BoxCollider2D ?? (BoxCollider2D)b;
-            Vector2 bc = box.Center, h = box.HalfSize, cc = c.Center;
-            Vector2 nearest = new Vector2(Mathf.Clamp(cc.x, bc.x - h.x, bc.x + h.x), Mathf.Clamp(cc.y, bc.y - h.y, bc.y + h.y));
-            return Vector2.Distance(nearest, cc) < c.WorldRadius;
         }
     }
 }

@@ -23,6 +23,7 @@ namespace Pathfinding {
 		}
 
 		void Update () {
+			if (target != null && ai != null) ai.destination = target.position;
 		}
 	}
 }

@@ -99,6 +99,7 @@ namespace Pathfinding
 			timeBtwShots -= Time.deltaTime;
 			timeBtwSpeedUp -= Time.deltaTime;
 			SpeedUp();
+			ai.maxSpeed = speed;
 		}
 
 		public void updateMovement()
@@ -452,7 +453,7 @@ namespace Pathfinding
 				tmpCoillder.radius = 1f;
 				tmpCoillder.offset = new Vector2(0.05f, -0.35f);
 			}
-			else if (gameObject.GetComponent<SpriteRenderer>().sprite == sprites[11])
+			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[11])
 			{
 				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
 				tmpCoillder.radius = 1f;
@@ -470,7 +471,7 @@ namespace Pathfinding
 				tmpCoillder.radius = 0.77f;
 				tmpCoillder.offset = new Vector2(-0.01f, -0.33f);
 			}
-			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[11])
+			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[14])
 			{
 				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
 				tmpCoillder.radius = 1.14f;
