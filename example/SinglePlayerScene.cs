@@ -192,7 +192,6 @@ public static class SinglePlayerScene
         }
 
         // Managers
-        With<singleFoodManager>(Obj("singleFoodManager"), m => m.allFoodList = foods);
         With<singleMapManager>(Obj("singleMapManager"), m =>
         {
             m.Player = player; m.text = clock; m.damageImage = damageImage; m.damageFlashColor = flash;
@@ -202,6 +201,8 @@ public static class SinglePlayerScene
             s.GameOverPanel = finalPanel; s.Player = player; s.GameOverText = gameOverText;
             s.ScoreRankText = scoreRank; s.playerNameText = playerName; s.playersNameText = names;
         });
+        // After SingleGameState, whose Start clears the static counts that the food manager's Start sets.
+        With<singleFoodManager>(Obj("singleFoodManager"), m => m.allFoodList = foods);
         GameObject sound = Obj("SoundManager");
         With<AudioSource>(sound);
         With<SoundManager>(sound);

@@ -358,7 +358,7 @@ namespace UnityEngine
             Input.NextFrame();
             Time.frameCount++;
             Time.deltaTime = 0.02f * Time.timeScale;
-            Time.now += Time.deltaTime;
+            Time.now += 0.02 * Time.timeScale;
             Time.realtimeSinceStartup += 0.02f;
             FrameStart?.Invoke();
             foreach (MonoBehaviour mb in Live())
