@@ -69,7 +69,7 @@ public static class Commands
                 return "";
             case "click" when w.Length >= 2:
                 string name = string.Join(" ", w.Skip(1));
-                Button b = Engine.SceneObjects().Where(g => g.activeInHierarchy && g.name == name)
+                Button b = Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == name || g.transform.Cast<Transform>().Any(c => c.GetComponent<Text>()?.text == name)))
                     .Select(g => g.GetComponent<Button>()).FirstOrDefault(x => x != null);
                 if (b == null) return "no button " + name + "\n";
                 b.onClick.Invoke();

@@ -3,6 +3,18 @@ using UnityEngine.UI;
 
 public class CurrentRoomCanvas : MonoBehaviour
 {
+	[SerializeField]
+	private GameObject _playerListingPrefab;
+
+	void OnJoinedRoom(){
+		transform.SetAsLastSibling();
+		foreach(PhotonPlayer photonPlayer in PhotonNetwork.playerList){
+			GameObject playerListingObj = Instantiate(_playerListingPrefab);
+			playerListingObj.transform.SetParent(transform, false);
+			playerListingObj.GetComponent<PlayerListing>().ApplyPhotonPlayer(photonPlayer);
+		}
+	}
+
    	public void OnClickStartSync(){
 
 		// Only the master client closes, hides and loads; others do nothing.

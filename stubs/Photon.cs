@@ -13,7 +13,7 @@ namespace ExitGames.Client.Photon
     public class Hashtable : Dictionary<object, object> { }
 }
 
-public enum PhotonTargets { All, Others, MasterClient }
+public enum PhotonTargets { All }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -26,7 +26,6 @@ public class AuthenticationValues
 
 public class TypedLobby
 {
-    public string Name = "";
     public static readonly TypedLobby Default = new TypedLobby();
 }
 
@@ -35,7 +34,6 @@ public class PhotonPlayer
     public readonly int ID;
     public string NickName;
     public PhotonPlayer(int id, string nickName) { ID = id; NickName = nickName; }
-    public bool IsLocal => this == PhotonNetwork.player;
 }
 
 public class RoomInfo
@@ -44,13 +42,12 @@ public class RoomInfo
     bool open = true, visible = true;
     public bool IsOpen { get => open; set { open = value; PhotonServer.RoomListChanged(); } }
     public bool IsVisible { get => visible; set { visible = value; PhotonServer.RoomListChanged(); } }
-    public byte MaxPlayers;
-    public int PlayerCount => Players.Count;
     internal readonly List<PhotonPlayer> Players = new List<PhotonPlayer>();
 }
 
 public class Room : RoomInfo
 {
+    /// <summary>The room's first member.</summary>
     public PhotonPlayer MasterClient => Players.FirstOrDefault();
 }
 
@@ -60,16 +57,14 @@ public class PhotonStream
     int next;
     public PhotonStream(bool write, List<object> data) { isWriting = write; this.data = data; }
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
     public void SendNext(object obj) => data.Add(obj);
     public object ReceiveNext() => data[next++];
 }
 
 public struct PhotonMessageInfo
 {
+    /// <summary>PhotonNetwork.time when the message was written.</summary>
     public double timestamp;
-    public PhotonPlayer sender;
-    public PhotonView photonView;
 }
 
 public class PhotonView : MonoBehaviour
@@ -77,19 +72,16 @@ public class PhotonView : MonoBehaviour
     public int viewID;
     public int ownerId;
     public List<Component> ObservedComponents = new List<Component>();
-    public PhotonPlayer owner => PhotonServer.Player(ownerId);
-    public bool isMine => ownerId == PhotonNetwork.player.ID;
+    /// <summary>This copy stands for another client's replica of the view (PhotonServer.Replica).</summary>
+    internal bool replica;
+    public bool isMine => !replica && ownerId == PhotonNetwork.player.ID;
 
     /// <summary>Calls the [PunRPC] method on every copy of this view (the owner's and replicas).</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        foreach (PhotonView view in PhotonNetwork.Views(viewID).ToList())
-        {
-            if (target == PhotonTargets.Others && view == this) continue;
-            if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) continue;
+        foreach (PhotonView view in PhotonNetwork.Copies(this))
             foreach (MonoBehaviour mb in view.GetComponents<MonoBehaviour>())
                 PhotonNetwork.Call(mb, methodName, parameters, true);
-        }
     }
 }
 
@@ -101,52 +93,64 @@ public static class PhotonNetwork
     public static string playerName { get => player.NickName; set => player.NickName = value; }
     public static bool connected { get; private set; }
     public static bool insideLobby { get; private set; }
-    public static Room room { get; internal set; }
+    public static Room room { get; private set; }
     public static bool inRoom => room != null;
     public static bool isMasterClient => room != null && room.MasterClient == player;
     public static PhotonPlayer[] playerList => room == null ? new[] { player } : room.Players.ToArray();
     /// <summary>Server time in seconds.</summary>
     public static double time => Time.realtimeSinceStartup;
-    public static float sendInterval = 0.1f;
 
-    static List<(string method, object[] args)> callbacks = new List<(string, object[])>();
-    static List<(PhotonView from, List<object> data, double written, int index)> updates = new List<(PhotonView, List<object>, double, int)>();
+    const double sendInterval = 0.1;
+    static readonly List<(string method, object[] args)> callbacks = new List<(string, object[])>();
+    static readonly List<(int viewID, int index, List<object> data, double written)> updates = new List<(int, int, List<object>, double)>();
     static double nextSend;
+    static int pausedUntilFrame;
     static int lastViewId = 1000;
 
     static PhotonNetwork() => Engine.FrameStart += Tick;
 
     internal static void Callback(string method, params object[] args) => callbacks.Add((method, args));
 
+    internal static void Reset()
+    {
+        connected = insideLobby = false;
+        room = null;
+        callbacks.Clear();
+        updates.Clear();
+    }
+
+    /// <summary>Each frame (unless a level is loading): the callbacks and stream updates sent since arrive; ten times a second the owners write.</summary>
     static void Tick()
     {
-        var due = callbacks;
-        callbacks = new List<(string, object[])>();
+        if (Time.frameCount <= pausedUntilFrame) return;
+        var due = callbacks.ToList();
+        callbacks.Clear();
         foreach (var c in due) Engine.SendToAll(c.method, c.args);
 
-        var arrived = updates;
-        updates = new List<(PhotonView, List<object>, double, int)>();
+        var arrived = updates.ToList();
+        updates.Clear();
         foreach (var u in arrived)
-            foreach (PhotonView replica in Views(u.from.viewID).Where(v => v != u.from).ToList())
-                if (u.index < replica.ObservedComponents.Count && replica.ObservedComponents[u.index] is MonoBehaviour mb)
-                    Call(mb, "OnPhotonSerializeView", new object[] { new PhotonStream(false, u.data),
-                        new PhotonMessageInfo { timestamp = u.written, sender = u.from.owner, photonView = replica } }, false);
+            foreach (PhotonView replica in Views().Where(v => v.viewID == u.viewID && v.replica))
+                if (replica.ObservedComponents[u.index] is MonoBehaviour mb)
+                    Call(mb, "OnPhotonSerializeView", new object[] { new PhotonStream(false, u.data), new PhotonMessageInfo { timestamp = u.written } }, false);
 
-        if (time < nextSend) return;
+        if (time < nextSend - 0.001) return;
         nextSend = time + sendInterval;
-        foreach (PhotonView view in Views(null).Where(v => v.isMine).ToList())
+        foreach (PhotonView view in Views().Where(v => v.viewID != 0 && v.isMine))
             for (int i = 0; i < view.ObservedComponents.Count; i++)
                 if (view.ObservedComponents[i] is MonoBehaviour mb)
                 {
                     var data = new List<object>();
-                    Call(mb, "OnPhotonSerializeView", new object[] { new PhotonStream(true, data),
-                        new PhotonMessageInfo { timestamp = time, sender = player, photonView = view } }, false);
-                    updates.Add((view, data, time, i));
+                    Call(mb, "OnPhotonSerializeView", new object[] { new PhotonStream(true, data), new PhotonMessageInfo { timestamp = time } }, false);
+                    updates.Add((view.viewID, i, data, time));
                 }
     }
 
-    internal static IEnumerable<PhotonView> Views(int? viewID) =>
-        UnityEngine.Object.FindObjectsOfType<PhotonView>().Where(v => viewID == null || v.viewID == viewID);
+    static List<PhotonView> Views() => UnityEngine.Object.FindObjectsOfType<PhotonView>().ToList();
+
+    /// <summary>Every copy of the view in this process; a view without an id is only itself.</summary>
+    internal static List<PhotonView> Copies(PhotonView view) =>
+        view.viewID == 0 ? new List<PhotonView> { view } : Views().Where(v => v.viewID == view.viewID).ToList();
 
     internal static void Call(MonoBehaviour mb, string method, object[] args, bool rpc)
     {
@@ -176,13 +180,16 @@ public static class PhotonNetwork
 
     public static RoomInfo[] GetRoomList() => PhotonServer.rooms.Where(r => r.IsVisible).ToArray<RoomInfo>();
 
+    /// <summary>Asks to join; the answer comes as OnJoinedRoom or OnPhotonJoinRoomFailed.</summary>
     public static bool JoinRoom(string roomName)
     {
         if (!connected || inRoom) return false;
         Room r = PhotonServer.rooms.FirstOrDefault(x => x.Name == roomName);
-        if (r == null || !r.IsOpen || (r.MaxPlayers > 0 && r.PlayerCount >= r.MaxPlayers))
+        if (r == null || !r.IsOpen)
         {
-            Callback("OnPhotonJoinRoomFailed", (object)new object[] { (short)32758, "Game does not exist" });
+            object[] codeAndMsg = r == null ? new object[] { (short)32758, "Game does not exist" } : new object[] { (short)32764, "Game closed" };
+            Debug.Log("JoinRoom " + roomName + " failed: " + codeAndMsg[1]);
+            Callback("OnPhotonJoinRoomFailed", (object)codeAndMsg);
             return true;
         }
         r.Players.Add(player);
@@ -192,6 +199,7 @@ public static class PhotonNetwork
         return true;
     }
 
+    /// <summary>Leaves the room and goes back to the master server.</summary>
     public static bool LeaveRoom(bool becomeInactive)
     {
         if (room == null) return false;
@@ -202,47 +210,73 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static void LoadLevel(string levelName) => SceneManager.LoadScene(levelName);
-    public static void LoadLevel(int levelNumber) => SceneManager.LoadScene(levelNumber);
+    /// <summary>Loads the level, holding the message queue until it has loaded (by the end of the next frame).</summary>
+    public static void LoadLevel(string levelName) { pausedUntilFrame = Time.frameCount + 1; SceneManager.LoadScene(levelName); }
+    public static void LoadLevel(int levelNumber) { pausedUntilFrame = Time.frameCount + 1; SceneManager.LoadScene(levelNumber); }
 
+    /// <summary>Clones the Resources prefab; its view gets a fresh id and the local player as owner before Awake.</summary>
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
     {
         GameObject prefab = Resources.Load<GameObject>(prefabName);
         if (prefab == null) { Debug.Log("PhotonNetwork.Instantiate: no Resources prefab " + prefabName); return null; }
+        PhotonView view = prefab.GetComponent<PhotonView>();
+        if (view == null) return UnityEngine.Object.Instantiate(prefab, position, rotation);
+        var kept = (view.viewID, view.ownerId);
+        (view.viewID, view.ownerId) = (++lastViewId, player.ID);
         GameObject go = UnityEngine.Object.Instantiate(prefab, position, rotation);
-        PhotonView view = go.GetComponent<PhotonView>();
-        if (view != null) { view.viewID = ++lastViewId; view.ownerId = player.ID; }
+        (view.viewID, view.ownerId) = kept;
         return go;
     }
 
-    public static void Destroy(GameObject targetGo) => UnityEngine.Object.Destroy(targetGo);
+    /// <summary>Destroys the object and the other copies of its view.</summary>
+    public static void Destroy(GameObject targetGo)
+    {
+        PhotonView view = targetGo.GetComponent<PhotonView>();
+        if (view != null) foreach (PhotonView copy in Copies(view)) UnityEngine.Object.Destroy(copy.gameObject);
+        UnityEngine.Object.Destroy(targetGo);
+    }
 }
 
 /// <summary>The Photon server stand-in: its rooms, and the other players the host plays.</summary>
 public static class PhotonServer
 {
     internal static readonly List<Room> rooms = new List<Room>();
-    static readonly List<PhotonPlayer> players = new List<PhotonPlayer> { PhotonNetwork.player };
+    static int lastPlayerId = PhotonNetwork.player.ID;
 
     public static IReadOnlyList<Room> Rooms => rooms;
-    public static PhotonPlayer Player(int id) => players.FirstOrDefault(p => p.ID == id);
 
     /// <summary>Another player opens a room by this name and is its first member.</summary>
     public static Room OpenRoom(string name, string playerName)
     {
-        PhotonPlayer other = new PhotonPlayer(players.Max(p => p.ID) + 1, playerName);
-        players.Add(other);
         Room r = new Room { Name = name };
-        r.Players.Add(other);
+        r.Players.Add(new PhotonPlayer(++lastPlayerId, playerName));
         rooms.Add(r);
         RoomListChanged();
         return r;
     }
 
+    /// <summary>The player leaves the room; an empty room is gone.</summary>
     public static void Leave(Room r, PhotonPlayer p)
     {
         r.Players.Remove(p);
-        if (r.PlayerCount == 0) { rooms.Remove(r); RoomListChanged(); }
+        if (r.Players.Count == 0) { rooms.Remove(r); RoomListChanged(); }
+    }
+
+    /// <summary>Another client's copy of the owned object: same view id, not mine, fed by the owner's stream.</summary>
+    public static GameObject Replica(GameObject owned)
+    {
+        PhotonView view = owned.GetComponent<PhotonView>();
+        view.replica = true;
+        GameObject copy = UnityEngine.Object.Instantiate(owned);
+        view.replica = false;
+        return copy;
+    }
+
+    /// <summary>Host side: no rooms, and the client disconnected with nothing in flight.</summary>
+    public static void Reset()
+    {
+        rooms.Clear();
+        PhotonNetwork.Reset();
     }
 
     internal static void RoomListChanged()

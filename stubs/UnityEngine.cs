@@ -437,22 +437,31 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                foreach (Transform c in go.transform.children.ToList()) DestroyNow(c.gameObject);
-                foreach (Component c in go.components.ToList()) DestroyNow(c);
+                List<GameObject> tree = Tree(go).ToList();
+                foreach (GameObject g in tree)
+                    foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) Dispose(mb);
+                foreach (GameObject g in tree)
+                {
+                    foreach (Component c in g.components) c.destroyed = true;
+                    g.destroyed = true;
+                    objects.RemoveRef(g);
+                }
                 go.transform.SetParent(null, false);
-                go.destroyed = true;
-                objects.RemoveRef(go);
                 return;
             }
             Component comp = (Component)obj;
-            if (comp is MonoBehaviour mb && mb.awoken)
-            {
-                if (mb.enabled && comp.gameObject.activeInHierarchy) Send(mb, "OnDisable");
-                Send(mb, "OnDestroy");
-                behaviours.RemoveRef(mb);
-            }
+            if (comp is MonoBehaviour b) Dispose(b);
             comp.destroyed = true;
             if (!(comp is Transform)) comp.gameObject.components.RemoveRef(comp);
+        }
+
+        /// <summary>OnDisable and OnDestroy, while the object's other components are still there.</summary>
+        static void Dispose(MonoBehaviour mb)
+        {
+            if (!mb.awoken || mb.destroyed) return;
+            if (mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable");
+            Send(mb, "OnDestroy");
+            behaviours.RemoveRef(mb);
         }
 
         // ---- the serializer: defaults and Instantiate's copy ----
