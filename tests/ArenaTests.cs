@@ -146,6 +146,10 @@ public class ArenaTests
         Assert.Equal(-0.65f, Ai(1).GetComponent<CircleCollider2D>().offset.y);
         search.evolution(14 * 32);
         Assert.Equal(1.14f, Ai(1).GetComponent<CircleCollider2D>().radius);
+        GameObject aiBullet = Arena.Spawn(search.projectile, Vector3.zero);
+        aiBullet.GetComponent<SpriteRenderer>().sprite = search.sprites[14];
+        Engine.Frame();
+        Assert.Equal(1.14f, aiBullet.GetComponent<CircleCollider2D>().radius);
     }
 
     [Fact]
