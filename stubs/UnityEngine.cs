@@ -154,7 +154,6 @@ namespace UnityEngine
                     Engine.Send(mb, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -238,7 +237,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, Tab, Return, Escape, A, D, S, W, LeftArrow, RightArrow, DownArrow, UpArrow }
+    public enum KeyCode { None, Space, Tab, A, D, S, W, LeftArrow, RightArrow, DownArrow, UpArrow }
 
     public static class Input
     {
@@ -288,7 +287,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         public static string ActiveScene { get; private set; } = "";
-        public static int ActiveSceneIndex => scenes.FindIndex(s => s.name == ActiveScene);
         /// <summary>Exceptions the scripts threw; like Unity, they are logged and the frame goes on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         /// <summary>Runs at the start of every frame (Photon's stand-in delivers its messages here).</summary>
@@ -576,17 +574,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         /// <summary>Replaces the scene's objects with the named scene's at the end of the frame.</summary>
         public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName);
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoad(Engine.SceneName(sceneBuildIndex));
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene, buildIndex = Engine.ActiveSceneIndex };
     }
 }
