@@ -129,8 +129,9 @@ public static class PhotonNetwork
 
         var arrived = updates.ToList();
         updates.Clear();
+        List<PhotonView> replicas = arrived.Count == 0 ? null : Views().Where(v => v.replica).ToList();
         foreach (var u in arrived)
-            foreach (PhotonView replica in Views().Where(v => v.viewID == u.viewID && v.replica))
+            foreach (PhotonView replica in replicas.Where(v => v.viewID == u.viewID))
                 if (replica.ObservedComponents[u.index] is MonoBehaviour mb)
                     Call(mb, "OnPhotonSerializeView", new object[] { new PhotonStream(false, u.data), new PhotonMessageInfo { timestamp = u.written } }, false);
 
@@ -156,9 +157,7 @@ public static class PhotonNetwork
     {
         MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length && (!rpc || x.GetCustomAttribute<PunRPC>() != null));
-        if (m == null) return;
-        try { m.Invoke(mb, args); }
-        catch (TargetInvocationException e) { Engine.Errors.Add(e.InnerException); Debug.LogException(e.InnerException); }
+        if (m != null) Engine.Call(mb, m, args);
     }
 
     public static bool ConnectUsingSettings(string gameVersion)

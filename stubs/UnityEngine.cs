@@ -303,29 +303,28 @@ namespace UnityEngine
             return go;
         }
 
-        public static IEnumerable<GameObject> SceneObjects()
-        {
-            foreach (GameObject root in objects.ToList())
-                if (root.InScene && root.transform.parent == null)
-                    foreach (GameObject g in Tree(root)) yield return g;
-        }
-        internal static List<GameObject> ActiveObjects()
+        public static List<GameObject> SceneObjects() => Collect(false);
+        internal static List<GameObject> ActiveObjects() => Collect(true);
+
+        /// <summary>The scene's objects in hierarchy order; activeOnly skips inactive subtrees.</summary>
+        static List<GameObject> Collect(bool activeOnly)
         {
             var found = new List<GameObject>();
             foreach (GameObject root in objects.ToList())
-                if (root.active && root.transform.parent == null && !root.asset) AddActive(root, found);
+                if (root.transform.parent == null && !root.asset && (root.active || !activeOnly)) AddTree(root, found, activeOnly);
             return found;
         }
-        static void AddActive(GameObject g, List<GameObject> found)
+        static void AddTree(GameObject g, List<GameObject> found, bool activeOnly)
         {
             found.Add(g);
-            foreach (Transform c in g.transform.children) if (c.gameObject.active) AddActive(c.gameObject, found);
+            foreach (Transform c in g.transform.children)
+                if (c.gameObject.active || !activeOnly) AddTree(c.gameObject, found, activeOnly);
         }
-        static IEnumerable<GameObject> Tree(GameObject g)
+        static List<GameObject> Tree(GameObject g)
         {
-            yield return g;
-            foreach (Transform c in g.transform.children.ToList())
-                foreach (GameObject d in Tree(c.gameObject)) yield return d;
+            var found = new List<GameObject>();
+            AddTree(g, found, false);
+            return found;
         }
 
         public static void LoadScene(string name)
@@ -406,9 +405,15 @@ namespace UnityEngine
                 messages[(type, method)] = m;
             }
             if (m == null) return false;
-            try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : args.Take(1).ToArray()); }
-            catch (TargetInvocationException e) { Errors.Add(e.InnerException); Debug.LogException(e.InnerException); }
+            Call(mb, m, m.GetParameters().Length == 0 ? null : args.Take(1).ToArray());
             return true;
+        }
+
+        /// <summary>Runs a script's method; what it throws is logged and kept, and the frame goes on.</summary>
+        internal static void Call(MonoBehaviour mb, MethodInfo m, object[] args)
+        {
+            try { m.Invoke(mb, args); }
+            catch (TargetInvocationException e) { Errors.Add(e.InnerException); Debug.LogException(e.InnerException); }
         }
 
         internal static void Wake(MonoBehaviour mb)
@@ -435,7 +440,7 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                List<GameObject> tree = Tree(go).ToList();
+                List<GameObject> tree = Tree(go);
                 foreach (GameObject g in tree)
                     foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) Dispose(mb);
                 foreach (GameObject g in tree)
@@ -512,7 +517,7 @@ namespace UnityEngine
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             if (!building && copy.activeInHierarchy && copy.InScene)
-                foreach (GameObject g in Tree(copy).ToList())
+                foreach (GameObject g in Tree(copy))
                     if (g.activeInHierarchy)
                         foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) Wake(mb);
             return (T)map[original];

@@ -13,6 +13,7 @@ public class ArenaTests
     static Slider PlayerHealth => Arena.Player.transform.Find("HealthSlider").GetComponent<Slider>();
     static GameObject FoodPrefab(string tag) => Arena.Find<singleFoodManager>("singleFoodManager").allFoodList.First(f => f.tag == tag);
     static GameObject Ai(int i) => Arena.Find("AIPlayer" + i);
+    static string ScoreLine(int score) => Body.playerNameText.text + new string(' ', 12 - Body.playerNameText.text.Length) + "\t" + score;
 
     static void Eat(string tag, int count = 1)
     {
@@ -100,7 +101,7 @@ public class ArenaTests
         Assert.Contains("text PlayerState: 进化: 1 伤害: 1 生命: 1 速度: 1 时间: 1", screen);
         Assert.Contains("sound collection_1", screen);
         Assert.Contains("sound collection\n", screen);
-        Assert.Contains(Arena.Find<Text>("NameLabel").text + new string(' ', 12 - Arena.Find<Text>("NameLabel").text.Length) + "\t5", screen);
+        Assert.Contains(ScoreLine(5), screen);
     }
 
     [Fact]
@@ -173,7 +174,7 @@ public class ArenaTests
         Assert.NotEqual(p + new Vector3(3, 0, 0), ai.transform.position);
         Assert.Equal(1, SingleGameState.getKill(Arena.Player.GetInstanceID().ToString()));
         Assert.Contains("击杀敌人 !!!  + 50 ", Arena.Run("show"));
-        Assert.Contains(Arena.Find<Text>("NameLabel").text + new string(' ', 12 - Arena.Find<Text>("NameLabel").text.Length) + "\t50", Arena.Run("show"));
+        Assert.Contains(ScoreLine(50), Arena.Run("show"));
     }
 
     [Fact]
