@@ -14,7 +14,12 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Register();
-        Engine.LoadScene(args.Length > 0 ? args[0] : "singlePlayer");
+        string scene = args.Length > 0 ? args[0] : "singlePlayer";
+        if (!Engine.LoadScene(scene))
+        {
+            Console.Write(Commands.NoScene(scene));
+            Environment.Exit(1);
+        }
         string line;
         while ((line = Console.ReadLine()) != null) Console.Write(Commands.Run(line));
     }
@@ -47,18 +52,18 @@ public static class Commands
         if (w.Length == 0) return "";
         switch (w[0])
         {
-            case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s):
+            case "wait" when w.Length == 2 && Num(w[1], out float s):
                 Engine.Run(s);
                 return "";
             case "key" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode key):
                 Input.PressKey(key);
                 Engine.Frame();
                 return "";
-            case "stick" when w.Length == 3:
+            case "stick" when w.Length == 3 && Num(w[1], out float x) && Num(w[2], out float y):
                 Joystick stick = UnityEngine.Object.FindObjectOfType<Joystick>();
                 if (stick == null) return "no joystick in this scene\n";
-                Vector2 at = (Vector2)stick.transform.position + new Vector2(Num(w[1]), Num(w[2])) * stick.radius;
-                if (Num(w[1]) == 0 && Num(w[2]) == 0) PointerInput.Up(stick.gameObject, at);
+                Vector2 at = (Vector2)stick.transform.position + new Vector2(x, y) * stick.radius;
+                if (x == 0 && y == 0) PointerInput.Up(stick.gameObject, at);
                 else { PointerInput.Down(stick.gameObject, at); PointerInput.Drag(stick.gameObject, at); }
                 return "";
             case "fire" when w.Length == 2 && (w[1] == "down" || w[1] == "up"):
@@ -78,8 +83,7 @@ public static class Commands
                 PhotonServer.OpenRoom(string.Join(" ", w.Skip(1)), "Other #" + ++otherPlayers);
                 return "";
             case "scene" when w.Length == 2:
-                Engine.LoadScene(w[1]);
-                return "";
+                return Engine.LoadScene(w[1]) ? "" : NoScene(w[1]);
             case "show":
                 return Show();
             default:
@@ -87,10 +91,11 @@ public static class Commands
         }
     }
 
-    static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
-    static string F(float f) => f.ToString("0.0", CultureInfo.InvariantCulture);
+    public static string NoScene(string name) => "no scene " + name + "\n";
+    static bool Num(string s, out float f) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f);
+    static string F(float f, string format = "0.0") => f.ToString(format, CultureInfo.InvariantCulture);
 
-    /// <summary>The screen: scene, texts, buttons, sounds since the last show, sprites near the camera, labels.</summary>
+    /// <summary>The screen: scene, texts, buttons, sounds since the last show, sprites near the camera, UI images, labels.</summary>
     public static string Show()
     {
         var o = new StringBuilder();
@@ -113,8 +118,13 @@ public static class Commands
             {
                 Vector3 p = g.transform.position;
                 if (Vector2.Distance(p, cam.transform.position) <= 18)
-                    o.Append("see ").Append(g.tag).Append(' ').Append(g.name).Append(" at ").Append(F(p.x)).Append(',').Append(F(p.y)).Append('\n');
+                    o.Append("see ").Append(g.tag).Append(' ').Append(g.name).Append(' ').Append(g.GetComponent<SpriteRenderer>().sprite?.name ?? "none")
+                        .Append(" at ").Append(F(p.x)).Append(',').Append(F(p.y)).Append('\n');
             }
+        foreach (GameObject g in active)
+            foreach (Image i in g.GetComponents<Image>())
+                o.Append("image ").Append(g.name).Append(' ').Append(i.sprite?.name ?? "none")
+                    .Append(" fill ").Append(F(i.fillAmount, "0.00")).Append(" alpha ").Append(F(i.color.a, "0.00")).Append('\n');
         foreach (string label in GUI.Labels) o.Append("label ").Append(label).Append('\n');
         return o.ToString();
     }

@@ -132,9 +132,12 @@ public static class SinglePlayerScene
         GameObject deathPanel = Obj("GameOverWhenGaming", canvas, active: false);
         GameOverPanel panel = With<GameOverPanel>(deathPanel);
         TextMeshProUGUI deadText = With<TextMeshProUGUI>(Obj("DeadText", deathPanel));
-        GameObject rebornButton = ButtonObj("reborn", deathPanel, panel.reborn).gameObject;
-        GameObject videoIcon = Sprite("playVideoIcon", new Sprite("playVideo"), rebornButton, active: false);
-        GameObject normalIcon = Sprite("normalPlayIcon", new Sprite("normalPlay"), rebornButton);
+        Button reborn = ButtonObj("reborn", deathPanel, panel.reborn);
+        reborn.onClick.AddListener(() => deathPanel.SetActive(false));
+        GameObject videoIcon = Obj("playVideoIcon", reborn.gameObject, active: false);
+        With<Image>(videoIcon, i => i.sprite = new Sprite("playVideo"));
+        GameObject normalIcon = Obj("normalPlayIcon", reborn.gameObject);
+        With<Image>(normalIcon, i => i.sprite = new Sprite("normalPlay"));
         ButtonObj("rePlayGame", deathPanel, panel.rePlayGame);
         ButtonObj("backToMainMenu", deathPanel, panel.backToMainMenu);
         panel.Player = player;

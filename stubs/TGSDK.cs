@@ -1,5 +1,6 @@
 // Stand-in for the ad SDK (namespace Together): it records what it is asked; no ad network is
-// reached. An ad can be shown once the SDK is initialized and an ad preloaded.
+// reached; a shown ad is written on standard error, where the real one would cover the screen.
+// An ad can be shown once the SDK is initialized and an ad preloaded.
 using System.Collections.Generic;
 
 namespace Together
@@ -14,6 +15,10 @@ namespace Together
         public static void Initialize(string appId) => Initialized = true;
         public static void PreloadAd() => Preloaded = true;
         public static bool CouldShowAd(string sceneId) => Initialized && Preloaded;
-        public static void ShowAd(string sceneId) => AdsShown.Add(sceneId);
+        public static void ShowAd(string sceneId)
+        {
+            AdsShown.Add(sceneId);
+            System.Console.Error.WriteLine("ad shown: " + sceneId);
+        }
     }
 }

@@ -327,8 +327,10 @@ namespace UnityEngine
             return found;
         }
 
-        public static void LoadScene(string name)
+        /// <summary>Loads a registered scene; a name not in the build is logged and nothing loads.</summary>
+        public static bool LoadScene(string name)
         {
+            if (!scenes.Any(s => s.name == name)) { Debug.Log("Scene '" + name + "' is not in the build"); return false; }
             building = true;
             foreach (GameObject g in objects.ToList()) if (g.InScene && g.transform.parent == null) DestroyNow(g);
             objects = new List<GameObject>();
@@ -342,6 +344,7 @@ namespace UnityEngine
                 if (g.activeInHierarchy)
                     foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
                         if (!mb.awoken && g.activeInHierarchy) Wake(mb);
+            return true;
         }
         internal static void RequestLoad(string name) => pendingLoad = name;
 
@@ -413,8 +416,16 @@ namespace UnityEngine
         internal static void Call(MonoBehaviour mb, MethodInfo m, object[] args)
         {
             try { m.Invoke(mb, args); }
-            catch (TargetInvocationException e) { Errors.Add(e.InnerException); Debug.LogException(e.InnerException); }
+            catch (TargetInvocationException e) { Log(e.InnerException); }
         }
+
+        /// <summary>Runs what the event system would (a click, a pointer); what it throws is logged and kept.</summary>
+        internal static void Guard(Action run)
+        {
+            try { run(); }
+            catch (Exception e) { Log(e); }
+        }
+        static void Log(Exception e) { Errors.Add(e); Debug.LogException(e); }
 
         internal static void Wake(MonoBehaviour mb)
         {

@@ -46,7 +46,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (UnityAction a in listeners.ToList()) a(); }
+        public void Invoke() => Engine.Guard(() => { foreach (UnityAction a in listeners.ToList()) a(); });
     }
 }
 
@@ -91,15 +91,15 @@ namespace UnityEngine.EventSystems
     {
         public static void Down(GameObject target, Vector2 at)
         {
-            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData { position = at });
+            foreach (var h in target.GetComponents<IPointerDownHandler>()) Engine.Guard(() => h.OnPointerDown(new PointerEventData { position = at }));
         }
         public static void Drag(GameObject target, Vector2 at)
         {
-            foreach (var h in target.GetComponents<IDragHandler>()) h.OnDrag(new PointerEventData { position = at });
+            foreach (var h in target.GetComponents<IDragHandler>()) Engine.Guard(() => h.OnDrag(new PointerEventData { position = at }));
         }
         public static void Up(GameObject target, Vector2 at)
         {
-            foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData { position = at });
+            foreach (var h in target.GetComponents<IPointerUpHandler>()) Engine.Guard(() => h.OnPointerUp(new PointerEventData { position = at }));
         }
     }
 }

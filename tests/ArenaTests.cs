@@ -270,6 +270,7 @@ public class ArenaTests
             Body.getHurt(-1000);
             Arena.Run("wait 0.1", "click reborn", "wait 0.1");
             Assert.True(Arena.Player.activeSelf);
+            Assert.False(Arena.Find("GameOverWhenGaming").activeSelf);
             Assert.Equal(PlayerHealth.maxValue, PlayerHealth.value);
             Assert.Equal(i == 5 ? 1 : 0, TGSDK.AdsShown.Count - ads);
         }
