@@ -114,11 +114,11 @@ public static class Commands
         }
         GameObject cam = active.FirstOrDefault(g => g.GetComponent<Camera>() != null);
         if (cam != null)
-            foreach (GameObject g in active.Where(g => g.GetComponent<SpriteRenderer>() != null))
+            foreach (SpriteRenderer r in active.Select(g => g.GetComponent<SpriteRenderer>()).Where(r => r != null))
             {
-                Vector3 p = g.transform.position;
+                Vector3 p = r.transform.position;
                 if (Vector2.Distance(p, cam.transform.position) <= 18)
-                    o.Append("see ").Append(g.tag).Append(' ').Append(g.name).Append(' ').Append(g.GetComponent<SpriteRenderer>().sprite?.name ?? "none")
+                    o.Append("see ").Append(r.gameObject.tag).Append(' ').Append(r.gameObject.name).Append(' ').Append(r.sprite?.name ?? "none")
                         .Append(" at ").Append(F(p.x)).Append(',').Append(F(p.y)).Append('\n');
             }
         foreach (GameObject g in active)

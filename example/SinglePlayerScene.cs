@@ -134,10 +134,8 @@ public static class SinglePlayerScene
         TextMeshProUGUI deadText = With<TextMeshProUGUI>(Obj("DeadText", deathPanel));
         Button reborn = ButtonObj("reborn", deathPanel, panel.reborn);
         reborn.onClick.AddListener(() => deathPanel.SetActive(false));
-        GameObject videoIcon = Obj("playVideoIcon", reborn.gameObject, active: false);
-        With<Image>(videoIcon, i => i.sprite = new Sprite("playVideo"));
-        GameObject normalIcon = Obj("normalPlayIcon", reborn.gameObject);
-        With<Image>(normalIcon, i => i.sprite = new Sprite("normalPlay"));
+        GameObject videoIcon = With<Image>(Obj("playVideoIcon", reborn.gameObject, active: false), i => i.sprite = new Sprite("playVideo")).gameObject;
+        GameObject normalIcon = With<Image>(Obj("normalPlayIcon", reborn.gameObject), i => i.sprite = new Sprite("normalPlay")).gameObject;
         ButtonObj("rePlayGame", deathPanel, panel.rePlayGame);
         ButtonObj("backToMainMenu", deathPanel, panel.backToMainMenu);
         panel.Player = player;

@@ -330,7 +330,8 @@ namespace UnityEngine
         /// <summary>Loads a registered scene; a name not in the build is logged and nothing loads.</summary>
         public static bool LoadScene(string name)
         {
-            if (!scenes.Any(s => s.name == name)) { Debug.Log("Scene '" + name + "' is not in the build"); return false; }
+            Action build = scenes.FirstOrDefault(s => s.name == name).build;
+            if (build == null) { Debug.Log("Scene '" + name + "' is not in the build"); return false; }
             building = true;
             foreach (GameObject g in objects.ToList()) if (g.InScene && g.transform.parent == null) DestroyNow(g);
             objects = new List<GameObject>();
@@ -338,7 +339,7 @@ namespace UnityEngine
             destroys = new List<(Object, double)>();
             Physics2D.Reset();
             ActiveScene = name;
-            scenes.First(s => s.name == name).build();
+            build();
             building = false;
             foreach (GameObject g in SceneObjects().ToList())
                 if (g.activeInHierarchy)
