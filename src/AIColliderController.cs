@@ -45,7 +45,8 @@ public class AIColliderController : MonoBehaviour
     {
         if (singleMapManager.finalFightTime && !isInSafeCircle)//最后决斗阶段
         {
-            getHurt(-0.1f);
+            // 6 a second: 0.1 a frame at the 60 frames a second that ShowFPS sets.
+            getHurt(-6f * Time.deltaTime);
 
         }
     }
@@ -186,6 +187,7 @@ public class AIColliderController : MonoBehaviour
         if (collision.transform.tag == "playerProjectile")
         {
             projectileMaster = collision.transform.GetComponent<bulletControler>().masterID;
+            projectileMasterName = collision.transform.GetComponent<bulletControler>().masterName;
             getHurt(bulletControler.bulletDamage);
         }
     }

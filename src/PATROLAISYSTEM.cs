@@ -62,6 +62,12 @@ public class PATROLAISYSTEM : MonoBehaviour
         // We need to chase the chosen player
         else
         {
+            // A chased player that is destroyed or dead ends the chase.
+            if (chasingObj == null || !chasingObj.activeInHierarchy)
+            {
+                chasingPlayer = false;
+                return;
+            }
             // Beyond 15 units the chase ends; between 5 and 15 it closes in at speed 4; within 5
             // it holds still but keeps firing.
             float distance = Vector2.Distance(transform.position, chasingObj.transform.position);

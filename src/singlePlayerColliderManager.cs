@@ -72,7 +72,8 @@ public class singlePlayerColliderManager : MonoBehaviour
             {
                 SetDT();
                 damageFlash();
-                getHurt(-0.1f);
+                // 6 a second: 0.1 a frame at the 60 frames a second that ShowFPS sets.
+                getHurt(-6f * Time.deltaTime);
                 timeBtwWarningWhenHurt-=Time.deltaTime;
             }
             else

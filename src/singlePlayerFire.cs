@@ -47,9 +47,9 @@ public class singlePlayerFire : MonoBehaviour {
 
 	void Update() {
         
-		// Aim is recomputed only while the stick is off center. When the stick is released, the
-		// last aimed velocity is kept, so shots still go in the last moving direction.
-		if(new Vector3(joystick.Horizontal, joystick.Vertical, 0) != new Vector3(0,0,0)) {
+		// Aim is recomputed only while the stick is off center and the body moves. When the stick is
+		// released, the last aimed velocity is kept, so shots still go in the last moving direction.
+		if(new Vector3(joystick.Horizontal, joystick.Vertical, 0) != new Vector3(0,0,0) && rigidBody.velocity != Vector2.zero) {
 			lastJoystickMovingDir = rigidBody.velocity * speed;
 			bullet_vel = lastJoystickMovingDir;
 			float bullet_x = 0;

@@ -49,7 +49,7 @@ public class singlePlayerMoveMent : MonoBehaviour
         beingExplosion = false;
     }
     void FixedUpdate() {
-        if(new Vector3(joystick.Horizontal, joystick.Vertical, 0) != new Vector3(0, 0, 0)) {
+        if(!devTesting && new Vector3(joystick.Horizontal, joystick.Vertical, 0) != new Vector3(0, 0, 0)) {
             // The aim indicator is turned 45 degrees less than the stick angle. Example: straight
             // right is 0 degrees, giving -45.
             float deg = Mathf.Atan2(joystick.Vertical, joystick.Horizontal) * Mathf.Rad2Deg;
@@ -82,9 +82,8 @@ public class singlePlayerMoveMent : MonoBehaviour
                 rig.velocity = new Vector2(joystick.Horizontal * speed, joystick.Vertical * speed);
             } else {
                 // During explosion knockback the stick only nudges the velocity by 0.05 per frame,
-                // until both axes reach 80% of stick speed. The reset is queued again every frame,
-                // 1 second out.
-                Invoke("resetMoving", 1);
+                // until both axes reach 80% of stick speed. The reset is queued once, 1 second out.
+                if (!IsInvoking("resetMoving")) Invoke("resetMoving", 1);
                 if (joystick.Horizontal == 0 && joystick.Vertical == 0) return;
                 if (Mathf.Abs(rig.velocity.x) >= Mathf.Abs(joystick.Horizontal * speed) * 0.8f && Mathf.Abs(rig.velocity.y) >= Mathf.Abs(joystick.Vertical * speed) * 0.8f) return;
                 rig.velocity += new Vector2(joystick.Horizontal * 0.05f, joystick.Vertical * 0.05f);

@@ -163,6 +163,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.now + time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add((methodName, Time.now + time, repeatRate));
+        public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 

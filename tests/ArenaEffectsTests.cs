@@ -74,6 +74,10 @@ public class ArenaEffectsTests
         Assert.InRange(shots[0], 75, 77);
         Assert.InRange(shots[1] - shots[0], 75, 77);
         Assert.Equal(5, Vector2.Distance(Monster.position, spot), 1);
+
+        // A dead player is no longer chased or shot at.
+        Arena.Find<singlePlayerColliderManager>("Player").getHurt(-1000);
+        Assert.Empty(ShotFrames(160, _ => { }));
     }
 
     [Fact]

@@ -342,6 +342,22 @@ public class ArenaTests
     }
 
     [Fact]
+    public void Job11_OutsideTheCircleHurtsSixASecondAtAnyFrameRate()
+    {
+        Arena.Load();
+        for (int i = 1; i <= 3; i++) Park(i, new Vector3(120, 60, 0));
+        Arena.Player.transform.position = new Vector3(-20, -10, 0);
+        singleMapManager.finalFightTime = true;
+        foreach (float scale in new[] { 0.5f, 1f })
+        {
+            Time.timeScale = scale;
+            float before = PlayerHealth.value;
+            for (int i = 0; i < 50 / scale; i++) Engine.Frame();
+            Assert.Equal(before - 6, PlayerHealth.value, 2);
+        }
+    }
+
+    [Fact]
     public void Job11_GameOverTextNamesTheWinnerOrTheRank()
     {
         Arena.Load();

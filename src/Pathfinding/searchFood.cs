@@ -140,7 +140,8 @@ namespace Pathfinding
 							gameObject.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(mass);
 							gameObject.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
 							Vector3 vector3;
-							vector3 = new Vector3(playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position.x + Random.Range(-1.5f, 1.5f), playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position.y + Random.Range(-1.5f, 1.5f), 0);
+							Vector3 aimed = playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position;
+							vector3 = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
 							gameObject.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
 							gameObject.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
 							gameObject.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
@@ -173,7 +174,8 @@ namespace Pathfinding
 							gameObject.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(mass);
 							gameObject.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
 							Vector3 vector3;
-							vector3 = new Vector3(playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position.x + Random.Range(-1.5f, 1.5f), playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position.y + Random.Range(-1.5f, 1.5f), 0);
+							Vector3 aimed = playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position;
+							vector3 = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
 							gameObject.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
 							gameObject.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
 							gameObject.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
@@ -345,6 +347,10 @@ namespace Pathfinding
 				if (monsterAround == 0)
 				{
 					runningAwayFromMonster = false;
+				}
+				else
+				{
+					monsterObj = monsterAroundTrans[monsterAroundTrans.Count - 1].gameObject;
 				}
 			}
 			else
