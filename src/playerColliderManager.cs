@@ -20,7 +20,7 @@ public class playerColliderManager : MonoBehaviour {
 
     void OnCollisionEnter2D(Collision2D other) {
         if (other.transform.tag == "food") {
-            Destroy(other.gameObject);
+            PhotonNetwork.Destroy(other.gameObject);
             foodManager.food_count--;
         }
     }

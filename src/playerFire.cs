@@ -30,7 +30,7 @@ public class playerFire : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (new Vector3(joystick.Horizontal,joystick.Vertical,0f) != new Vector3(0f,0f,0f)) {
+        if (new Vector3(joystick.Horizontal,joystick.Vertical,0f) != new Vector3(0f,0f,0f) && rigidBody.velocity != Vector2.zero) {
             lastJoystickMovingDir = rigidBody.velocity*speed;
             bullet_vel = lastJoystickMovingDir;
             float dirdx = 0;

@@ -110,9 +110,12 @@ public class MultiplayerTests
 
         GameObject food = PhotonNetwork.Instantiate("food", player.transform.position + new Vector3(1.5f, 0, 0), Quaternion.identity, 0);
         Assert.True(food.GetComponent<PhotonView>().isMine);
+        GameObject othersCopy = PhotonServer.Replica(food);
+        othersCopy.transform.position = new Vector3(-20, -20, 0);
         int count = foodManager.food_count;
         Run("wait 0.3");
         Assert.False(food);
+        Assert.False(othersCopy);
         Assert.True(foodManager.food_count < count);
     }
 
