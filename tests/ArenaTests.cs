@@ -352,7 +352,7 @@ public class ArenaTests
         {
             Time.timeScale = scale;
             float before = PlayerHealth.value;
-            for (int i = 0; i < 50 / scale; i++) Engine.Frame();
+            Engine.Run(1 / scale);
             Assert.Equal(before - 6, PlayerHealth.value, 2);
         }
     }
