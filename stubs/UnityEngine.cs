@@ -71,7 +71,6 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool GetActive() => activeInHierarchy;
         internal bool InScene
         {
             get

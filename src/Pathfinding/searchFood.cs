@@ -236,7 +236,7 @@ namespace Pathfinding
 			}
 			foreach (var item in tmpList)
 			{
-				if (!item.gameObject.GetActive())
+				if (!item.gameObject.activeInHierarchy)
 				{
 					playerAroundTrans.Remove(item);
 				}
