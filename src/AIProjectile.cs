@@ -146,10 +146,10 @@ public class AIProjectile : MonoBehaviour
         {
             if (gameObject.GetComponent<SpriteRenderer>().sprite == sprites[0])
             {
-                BoxCollider2D boxCollidre2D = GetComponent<BoxCollider2D>();
-                if (boxCollidre2D.isTrigger == true)
+                BoxCollider2D boxCollider2D = GetComponent<BoxCollider2D>();
+                if (boxCollider2D.isTrigger == true)
                 {
-                    boxCollidre2D.isTrigger = false;
+                    boxCollider2D.isTrigger = false;
                 }
             }
             else

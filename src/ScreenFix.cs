@@ -6,7 +6,7 @@ public class ScreenFix : MonoBehaviour {
     // Use this for initialization
     void Start () {
 		float baseWidth = 2280;
-		float bastHeight = 1920;
+		float baseHeight = 1920;
 		float currentWidth = 0;
 		float currentHeight = 0;
 		float adjust = 0;
@@ -14,7 +14,7 @@ public class ScreenFix : MonoBehaviour {
 		currentWidth = Screen.width;
 		currentHeight = Screen.height;
 
-		float rBase = baseWidth / bastHeight;
+		float rBase = baseWidth / baseHeight;
 		float rCurrent = currentWidth / currentHeight;
 
 		if (rCurrent < rBase) {

@@ -6,7 +6,7 @@ public class SoundManager : MonoBehaviour
     public static AudioClip boom;
     public static AudioClip collection;
     public static AudioClip collection_hurtfood;
-    private static AudioSource audoSrc;
+    private static AudioSource audioSrc;
     // Start is called before the first frame update
     void Start()
     {
@@ -16,7 +16,7 @@ public class SoundManager : MonoBehaviour
         boom = Resources.Load<AudioClip>("boom");
         collection = Resources.Load<AudioClip>("collection_1");
         collection_hurtfood = Resources.Load<AudioClip>("collection");
-        audoSrc = GetComponent<AudioSource>();
+        audioSrc = GetComponent<AudioSource>();
     }
 
     // Update is called once per frame
@@ -34,16 +34,16 @@ public class SoundManager : MonoBehaviour
         switch (clip)
         {
             case "fire":
-                audoSrc.PlayOneShot(fire);
+                audioSrc.PlayOneShot(fire);
                 break;
             case "boom":
-                audoSrc.PlayOneShot(boom);
+                audioSrc.PlayOneShot(boom);
                 break;
             case "collection":
-                audoSrc.PlayOneShot(collection);
+                audioSrc.PlayOneShot(collection);
                 break;
             case "collection_hurtfood":
-                audoSrc.PlayOneShot(collection_hurtfood);
+                audioSrc.PlayOneShot(collection_hurtfood);
                 break;
             default:
                 break;

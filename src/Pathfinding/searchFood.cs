@@ -393,95 +393,95 @@ namespace Pathfinding
 		{
 			if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[0])
 			{
-				BoxCollider2D tmpCoillder = transform.parent.GetComponent<BoxCollider2D>();
-				tmpCoillder.size = new Vector2(1.2f, 1.2f);
-				tmpCoillder.offset = new Vector2(0.04f, -0.12f);
+				BoxCollider2D tmpCollider = transform.parent.GetComponent<BoxCollider2D>();
+				tmpCollider.size = new Vector2(1.2f, 1.2f);
+				tmpCollider.offset = new Vector2(0.04f, -0.12f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[1])
 			{
 				Destroy(transform.parent.gameObject.GetComponent<BoxCollider2D>());
 				transform.parent.gameObject.AddComponent<CircleCollider2D>();
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.76f;
-				tmpCoillder.offset = new Vector2(-0.02f, 0.0f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.76f;
+				tmpCollider.offset = new Vector2(-0.02f, 0.0f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[2])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1f;
-				tmpCoillder.offset = new Vector2(-0.02f, -0.32f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1f;
+				tmpCollider.offset = new Vector2(-0.02f, -0.32f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[3])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1f;
-				tmpCoillder.offset = new Vector2(-0.02f, -0.2f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1f;
+				tmpCollider.offset = new Vector2(-0.02f, -0.2f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[4])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.75f;
-				tmpCoillder.offset = new Vector2(0.02f, -0.32f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.75f;
+				tmpCollider.offset = new Vector2(0.02f, -0.32f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[5])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.75f;
-				tmpCoillder.offset = new Vector2(-0.02f, -0.25f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.75f;
+				tmpCollider.offset = new Vector2(-0.02f, -0.25f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[6])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.9f;
-				tmpCoillder.offset = new Vector2(0.0f, -0.37f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.9f;
+				tmpCollider.offset = new Vector2(0.0f, -0.37f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[7])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.79f;
-				tmpCoillder.offset = new Vector2(0.0f, -0.42f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.79f;
+				tmpCollider.offset = new Vector2(0.0f, -0.42f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[8])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1f;
-				tmpCoillder.offset = new Vector2(0.0f, -0.35f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1f;
+				tmpCollider.offset = new Vector2(0.0f, -0.35f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[9])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1f;
-				tmpCoillder.offset = new Vector2(0.05f, -0.35f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1f;
+				tmpCollider.offset = new Vector2(0.05f, -0.35f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[9] || transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[10])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1f;
-				tmpCoillder.offset = new Vector2(0.05f, -0.35f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1f;
+				tmpCollider.offset = new Vector2(0.05f, -0.35f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[11])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1f;
-				tmpCoillder.offset = new Vector2(-0.01f, -0.65f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1f;
+				tmpCollider.offset = new Vector2(-0.01f, -0.65f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[12])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.85f;
-				tmpCoillder.offset = new Vector2(-0.01f, -0.36f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.85f;
+				tmpCollider.offset = new Vector2(-0.01f, -0.36f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[13])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 0.77f;
-				tmpCoillder.offset = new Vector2(-0.01f, -0.33f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 0.77f;
+				tmpCollider.offset = new Vector2(-0.01f, -0.33f);
 			}
 			else if (transform.parent.gameObject.GetComponent<SpriteRenderer>().sprite == sprites[14])
 			{
-				CircleCollider2D tmpCoillder = transform.parent.GetComponent<CircleCollider2D>();
-				tmpCoillder.radius = 1.14f;
-				tmpCoillder.offset = new Vector2(-0.01f, -0.49f);
+				CircleCollider2D tmpCollider = transform.parent.GetComponent<CircleCollider2D>();
+				tmpCollider.radius = 1.14f;
+				tmpCollider.offset = new Vector2(-0.01f, -0.49f);
 			}
 		}
 	}
