@@ -6,7 +6,7 @@ public class EndOfExplosion : MonoBehaviour
     void Start()
     {
         // Lives 0.02 seconds, one physics step at Unity's default fixed timestep.
-        Invoke("d", 0.02f);
+        Invoke("destroySelf", 0.02f);
     }
 
     // Update is called once per frame
@@ -20,7 +20,7 @@ public class EndOfExplosion : MonoBehaviour
         
     }
 
-    void d() {
+    void destroySelf() {
         Destroy(gameObject);
     }
 }

@@ -48,7 +48,7 @@ public class SingleGameState : MonoBehaviour
     {
         // These static fields survive scene reloads, so they are cleared first. Running this after
         // the loop below would wipe the players just registered.
-        resetV();
+        resetStatics();
 
         // Names must be set before initScore, which keys every score by the label's text.
         initPlayersNames();
@@ -175,7 +175,7 @@ public class SingleGameState : MonoBehaviour
         }
     }
 
-    public static void resetV()
+    public static void resetStatics()
     {
         PlayerCount = playersObj.Count; 
         singleMapManager.finalFightTime = false;
@@ -252,7 +252,7 @@ public class SingleGameState : MonoBehaviour
         }
     }
 
-    private void printKillStation()
+    private void printKillStats()
     {
         foreach(KeyValuePair<string, int> item in Id_kill)
         {

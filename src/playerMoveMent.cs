@@ -59,11 +59,11 @@ public class playerMoveMent : MonoBehaviour
             }
         }
         else{
-            Mmove();
+            keyboardMove();
         }
     }
 
-    void Mmove(){
+    void keyboardMove(){
             // GetKeyDown is true only on the press frame, so the velocity holds until another key
             // is pressed.
             if(Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.LeftArrow)){                

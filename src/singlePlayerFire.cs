@@ -70,16 +70,16 @@ public class singlePlayerFire : MonoBehaviour {
 			}
 			
 			// Scales the velocity so its larger component becomes 8, then applies bulletSpeed.
-			// Example: velocity (3, 6) gives a = 8/6, which makes (4, 8), and times 0.6 that is
+			// Example: velocity (3, 6) gives ratio = 8/6, which makes (4, 8), and times 0.6 that is
 			// (2.4, 4.8).
-			float a = 1f;
+			float ratio = 1f;
 			if(System.Math.Abs(bullet_vel.x) < System.Math.Abs(bullet_vel.y)) {
-				a = 8f / System.Math.Abs(bullet_vel.y);
+				ratio = 8f / System.Math.Abs(bullet_vel.y);
 			} else {
-				a = 8f / System.Math.Abs(bullet_vel.x);
+				ratio = 8f / System.Math.Abs(bullet_vel.x);
 			}
 			
-			bullet_vel = bullet_vel * a * bulletSpeed;
+			bullet_vel = bullet_vel * ratio * bulletSpeed;
 		}
 
         if (Input.GetKeyDown(KeyCode.Space)) {

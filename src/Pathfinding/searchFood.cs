@@ -130,23 +130,23 @@ namespace Pathfinding
 					{
 						if (timeBtwShots <= 0)
 						{
-							int mass = (evoCount_ / evoFoodUpgradeCount);
-							if (mass > 14)
+							int spriteIndex = (evoCount_ / evoFoodUpgradeCount);
+							if (spriteIndex > 14)
 							{
-								mass = 14;
+								spriteIndex = 14;
 							}
-							GameObject gameObject = Instantiate(projectile, transform.parent.position, Quaternion.identity);
-							gameObject.transform.GetComponent<SpriteRenderer>().sprite = sprites[mass];
-							gameObject.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(mass);
-							gameObject.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
+							GameObject bullet = Instantiate(projectile, transform.parent.position, Quaternion.identity);
+							bullet.transform.GetComponent<SpriteRenderer>().sprite = sprites[spriteIndex];
+							bullet.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(spriteIndex);
+							bullet.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
 							Vector3 vector3;
 							Vector3 aimed = playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position;
 							vector3 = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
-							gameObject.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
-							gameObject.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
-							gameObject.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
-							gameObject.transform.GetComponent<AIProjectile>().bulletDamage = transform.parent.GetComponent<AIColliderController>().bulletDamage;
-							gameObject.transform.GetComponent<AIProjectile>().speed = bulletSpeed;
+							bullet.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
+							bullet.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
+							bullet.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
+							bullet.transform.GetComponent<AIProjectile>().bulletDamage = transform.parent.GetComponent<AIColliderController>().bulletDamage;
+							bullet.transform.GetComponent<AIProjectile>().speed = bulletSpeed;
 							timeBtwShots = initTimeBtwShots + Random.Range(-0.2f, 0.8f);
 						}
 						else
@@ -164,23 +164,23 @@ namespace Pathfinding
 					{
 						if (timeBtwShots <= 0)
 						{
-							int mass = (evoCount_ / evoFoodUpgradeCount);
-							if (mass > 14)
+							int spriteIndex = (evoCount_ / evoFoodUpgradeCount);
+							if (spriteIndex > 14)
 							{
-								mass = 14;
+								spriteIndex = 14;
 							}
-							GameObject gameObject = Instantiate(projectile, transform.parent.position, Quaternion.identity);
-							gameObject.transform.GetComponent<SpriteRenderer>().sprite = sprites[mass];
-							gameObject.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(mass);
-							gameObject.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
+							GameObject bullet = Instantiate(projectile, transform.parent.position, Quaternion.identity);
+							bullet.transform.GetComponent<SpriteRenderer>().sprite = sprites[spriteIndex];
+							bullet.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(spriteIndex);
+							bullet.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
 							Vector3 vector3;
 							Vector3 aimed = playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position;
 							vector3 = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
-							gameObject.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
-							gameObject.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
-							gameObject.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
-							gameObject.transform.GetComponent<AIProjectile>().bulletDamage = transform.parent.GetComponent<AIColliderController>().bulletDamage;
-							gameObject.transform.GetComponent<AIProjectile>().speed = bulletSpeed;
+							bullet.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
+							bullet.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
+							bullet.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
+							bullet.transform.GetComponent<AIProjectile>().bulletDamage = transform.parent.GetComponent<AIColliderController>().bulletDamage;
+							bullet.transform.GetComponent<AIProjectile>().speed = bulletSpeed;
 							timeBtwShots = initTimeBtwShots + Random.Range(-0.2f, 0.8f);
 						}
 						else
@@ -381,10 +381,10 @@ namespace Pathfinding
 		public void evolution(int evoCount)
 		{
 			this.evoCount_ = evoCount;
-			int mass = (evoCount / evoFoodUpgradeCount);
-			if (mass != 0 && mass <= 14 && transform.parent.GetComponent<SpriteRenderer>().sprite != sprites[mass])
+			int spriteIndex = (evoCount / evoFoodUpgradeCount);
+			if (spriteIndex != 0 && spriteIndex <= 14 && transform.parent.GetComponent<SpriteRenderer>().sprite != sprites[spriteIndex])
 			{
-				transform.parent.GetComponent<SpriteRenderer>().sprite = sprites[mass];
+				transform.parent.GetComponent<SpriteRenderer>().sprite = sprites[spriteIndex];
 				setColliderArg();
 			}
 		}
