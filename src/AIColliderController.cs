@@ -196,7 +196,7 @@ public class AIColliderController : MonoBehaviour
     private void showFloatingText(string value)
     {
         GameObject fT= Instantiate(floatingText, transform.position, Quaternion.identity, transform);
-        fT.GetComponent<TextMesh>().text = value.ToString();
+        fT.GetComponent<TextMesh>().text = value;
     }
 
     public void getHurt(float value)

@@ -20,7 +20,7 @@ public class SingleEchoEffect : MonoBehaviour
         {
             if (timeBtwSpawns <= 0)
             {
-                GameObject instance = (GameObject)Instantiate(echo, transform.position, Quaternion.identity);
+                GameObject instance = Instantiate(echo, transform.position, Quaternion.identity);
                 instance.GetComponent<SpriteRenderer>().sprite = GetComponent<SpriteRenderer>().sprite;
                 Destroy(instance, 2f);
                 timeBtwSpawns = startTimeBtwSpawns;

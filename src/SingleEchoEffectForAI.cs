@@ -21,7 +21,7 @@ public class SingleEchoEffectForAI : MonoBehaviour
         {
             if (timeBtwSpawns <= 0)
             {
-                GameObject instance = (GameObject)Instantiate(echo, transform.parent.position, Quaternion.identity);
+                GameObject instance = Instantiate(echo, transform.parent.position, Quaternion.identity);
                 instance.GetComponent<SpriteRenderer>().sprite = transform.parent.GetComponent<SpriteRenderer>().sprite;
                 Destroy(instance, 2f);
                 timeBtwSpawns = startTimeBtwSpawns;

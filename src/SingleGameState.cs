@@ -266,8 +266,7 @@ public class SingleGameState : MonoBehaviour
         {
             if(player.GetInstanceID() == playerID)
             {
-                Component controler = player.GetComponent<singlePlayerColliderManager>();
-                if(controler != null)
+                if(player.GetComponent<singlePlayerColliderManager>() != null)
                 {
                     // Id_kill must already hold this id, so addKill has to run before this call or
                     // the lookup throws.

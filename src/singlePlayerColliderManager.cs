@@ -300,7 +300,7 @@ public class singlePlayerColliderManager : MonoBehaviour
     }
     public void getHurt(float value)
     {
-        slider.value += (float)value;
+        slider.value += value;
         if (floatingText && !singleMapManager.finalFightTime)
         { showFloatingText(floatingText, value.ToString()); };
         updateFoodCollection();

@@ -35,7 +35,7 @@ public class singlePlayerFire : MonoBehaviour {
 		timeInitBtwShot = 1.5f;
 		timeBtwShot = timeInitBtwShot;
 		evoCount_ = 0;
-		gun_p = (Vector3)rigidBody.position;
+		gun_p = rigidBody.position;
 		coolDown = timeInitBtwShot;
 		fire = true;
 	}

@@ -139,10 +139,8 @@ namespace Pathfinding
 							bullet.transform.GetComponent<SpriteRenderer>().sprite = sprites[spriteIndex];
 							bullet.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(spriteIndex);
 							bullet.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
-							Vector3 vector3;
 							Vector3 aimed = playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position;
-							vector3 = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
-							bullet.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
+							bullet.transform.GetComponent<AIProjectile>().enemyAIPos = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
 							bullet.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
 							bullet.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
 							bullet.transform.GetComponent<AIProjectile>().bulletDamage = transform.parent.GetComponent<AIColliderController>().bulletDamage;
@@ -173,10 +171,8 @@ namespace Pathfinding
 							bullet.transform.GetComponent<SpriteRenderer>().sprite = sprites[spriteIndex];
 							bullet.transform.GetComponent<AIProjectile>().scaleLevel = getBulletScale(spriteIndex);
 							bullet.transform.GetComponent<AIProjectile>().shootingEnemyAI = true;
-							Vector3 vector3;
 							Vector3 aimed = playerAroundTrans[Random.Range(0, playerAroundTrans.Count)].position;
-							vector3 = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
-							bullet.transform.GetComponent<AIProjectile>().enemyAIPos = vector3;
+							bullet.transform.GetComponent<AIProjectile>().enemyAIPos = new Vector3(aimed.x + Random.Range(-1.5f, 1.5f), aimed.y + Random.Range(-1.5f, 1.5f), 0);
 							bullet.transform.GetComponent<AIProjectile>().MasterID = transform.parent.gameObject.GetInstanceID();
 							bullet.transform.GetComponent<AIProjectile>().MasterName = aiNameText.text;
 							bullet.transform.GetComponent<AIProjectile>().bulletDamage = transform.parent.GetComponent<AIColliderController>().bulletDamage;
