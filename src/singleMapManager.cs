@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class singleMapManager : MonoBehaviour
 {
-    #region Vaiables
+    #region Variables
     public GameObject Player;
     public static float Xmin = -29.25f;
     public static float Xmax = 126.34f;
